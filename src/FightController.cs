@@ -477,11 +477,10 @@ public class FightController : MonoBehaviour
         //容错
         if (enemyFightControllers.Count == 0)
         {
-            // With no enemies on the field, one wave is placed in each lane; this throws if fewer
-            // than three groups remain.
+            // With no enemies on the field, one wave is placed in each lane while waves remain.
             PutEnemy(grid1_7).InitEnemyRandom();
-            PutEnemy(grid2_7).InitEnemyRandom();
-            PutEnemy(grid3_7).InitEnemyRandom();
+            if (enemyGroups.Count != 0) PutEnemy(grid2_7).InitEnemyRandom();
+            if (enemyGroups.Count != 0) PutEnemy(grid3_7).InitEnemyRandom();
             return;
         }
 
