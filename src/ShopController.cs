@@ -9,7 +9,7 @@ public class ShopController : MonoBehaviour
     public ItemController[] itemControllers;
     public Text timeText;
     //刷新间隔（秒）
-    public int refreshTime = 3600;
+    private const int refreshTime = 3600;
 
     private void OnEnable()
     {

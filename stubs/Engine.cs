@@ -135,7 +135,6 @@ namespace StandIn
                     loading = null;
                     LoadScene(op.sceneName);
                     op.progress = 1f;
-                    op.isDone = true;
                 }
             }
 
