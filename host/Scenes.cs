@@ -290,13 +290,14 @@ public static class Scenes
         return p.gameObject;
     }
 
-    // the tutorial's 11 pages; each page's button does the step it points at, then moves the guide on
+    // the tutorial's 11 pages; each page's button does the step it points at, then moves the guide on;
+    // an "Arrow" (UpImage) bobs beside it
     private static Guide BuildGuide(Transform parent, BarrackController barrack0, TrainPanelController trainPanel, BGController bg, LevelPanelController levels)
     {
         Guide guide = Node("Guide", parent, 0, 0, false).AddComponent<Guide>();
         string[] texts =
         {
-            "欢迎来到王子军团！点击继续", "王子会随时间增加，请等待王子达到300个", "点击训练，把王子训练成甲兵", "选择训练100个",
+            "欢迎！点击继续", "王子会随时间增加，请等待王子达到300个", "点击训练，把王子训练成甲兵", "选择训练100个",
             "点击训练", "训练需要时间，训练中的兵营会显示剩余时间", "关闭训练面板", "点击战役", "选择第1关", "拖动兵种到路线上出战", "恭喜完成新手引导！"
         };
         UnityAction[][] calls =
@@ -312,6 +313,7 @@ public static class Scenes
             GameObject page = Node("Page" + i, guide.transform, 0, 0, i == 0);
             AddText("Text", page.transform, texts[i]);
             if (calls[i] != null) AddButton("Button", page.transform, null, calls[i]);
+            if (calls[i] != null) AddImage("Arrow", page.transform, "arrow").gameObject.AddComponent<UpImage>();
             guide.guideGOs[i] = page;
         }
         return guide;
@@ -361,6 +363,7 @@ public static class Scenes
         fc.buttonNormalSprite = Blank("off");
         fc.armyScoreText = AddText("ArmyScoreText", root.transform);
         fc.enemyScoreText = AddText("EnemyScoreText", root.transform);
+        AddButton("GuideButton", root.transform, "?", fc.ClickMusicPlay, fc.ShowGuide);
 
         GameObject closePanel = Node("ClosePanel", root.transform, 0, 0, false);
         AddButton("YesButton", closePanel.transform, "确定", fc.CloseButton);

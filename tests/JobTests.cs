@@ -287,6 +287,10 @@ public class JobTests : GameTest
         Assert.Empty(FightController.ins.enemyFightControllers);
         Run("click " + Fight + "Guide(Clone)/CloseButton", "click Canvas/Guide/Page9/Button", "wait 0.1");
         Assert.Equal(1, Time.timeScale);
+        Run("click " + Fight + "GuideButton", "wait 0.1");
+        Assert.Equal(0, Time.timeScale);
+        Run("click " + Fight + "Guide(Clone)/CloseButton", "wait 0.1");
+        Assert.Equal(1, Time.timeScale);
         Run("click Canvas/BG/CloseButton", "click " + Fight + "ClosePanel/YesButton", "click Canvas/Guide/Page10/Button");
         Assert.False(Active("Canvas/Guide"));
         Restart();
