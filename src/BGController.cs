@@ -157,8 +157,9 @@ public class BGController : MonoBehaviour
             GameObject.Find("FightScene(Clone)").GetComponent<FightController>().PauseGame();
             Transform t = GameObject.Find("FightScene(Clone)").transform.Find("ClosePanel");
             t.gameObject.SetActive(true);
-            // A listener is added on each press and never removed, so later confirmations run
-            // CloseWarScene once per earlier press.
+            // The listener of an earlier press is removed first, so a confirmation runs
+            // CloseWarScene once.
+            t.transform.Find("YesButton").GetComponent<Button>().onClick.RemoveListener(CloseWarScene);
             t.transform.Find("YesButton").GetComponent<Button>().onClick.AddListener(CloseWarScene);
         }
         else

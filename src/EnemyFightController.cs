@@ -17,6 +17,7 @@ public class EnemyFightController : MonoBehaviour
     public Text levelText;
     private GameObject armyGO;
     private int safeCount = 0;
+    private int startQuantity;//交战前的数量
 
     /// <summary>
     /// 通过参数初始化
@@ -149,6 +150,7 @@ public class EnemyFightController : MonoBehaviour
             GO.transform.localPosition = new Vector3(-32, 0, 0);
         }
         //对战结果，1进攻方胜利，0为平局，-1防守方胜利
+        startQuantity = enemyQuantity;
         int FightRes = FightResult();
         StartCoroutine(Fight(FightRes));
     }
@@ -161,8 +163,8 @@ public class EnemyFightController : MonoBehaviour
     {
         ArmyFightController armyFightController = armyGO.GetComponent<ArmyFightController>();
 
-        // The pre-fight count is kept so both sides' losses are computed from the counts before
-        // the exchange.
+        // The count before this exchange is kept so both sides' losses are computed from the counts
+        // before the exchange; kills are counted from startQuantity, the count before the fight.
         int tempQuantity = enemyQuantity;//临时变量,保存数量
         int stronger = FightController.ins.Stronger(armyFightController.id, enemyID);
         if (stronger == 1)
@@ -202,10 +204,9 @@ public class EnemyFightController : MonoBehaviour
             //击杀的敌方兵种
             GameData.ins.enemyKillIDs.Add(enemyID);
             GameData.ins.enemyKillLevels.Add(enemyLevel);
-            GameData.ins.enemyKillQuantitys.Add(tempQuantity);
-            // All three outcomes add the full starting count to missionCount[5] and save it
-            // straight away.
-            GameData.ins.missionCount[5] += tempQuantity;
+            GameData.ins.enemyKillQuantitys.Add(startQuantity);
+            // Every outcome adds the troops killed to missionCount[5] and saves it straight away.
+            GameData.ins.missionCount[5] += startQuantity;
             GameData.ins.fileManager.SaveMissionCountFile(5);
 
         }
@@ -215,10 +216,9 @@ public class EnemyFightController : MonoBehaviour
             //击杀的敌方兵种
             GameData.ins.enemyKillIDs.Add(enemyID);
             GameData.ins.enemyKillLevels.Add(enemyLevel);
-            // When the enemy survives, only the troops lost in this exchange are recorded as
-            // killed.
-            GameData.ins.enemyKillQuantitys.Add(tempQuantity - enemyQuantity);
-            GameData.ins.missionCount[5] += tempQuantity;
+            // When the enemy survives, only the troops it lost in the fight are recorded as killed.
+            GameData.ins.enemyKillQuantitys.Add(startQuantity - enemyQuantity);
+            GameData.ins.missionCount[5] += startQuantity - enemyQuantity;
             GameData.ins.fileManager.SaveMissionCountFile(5);
         }
         else if (enemyQuantity <= 0 && armyFightController.quantity <= 0)
@@ -227,8 +227,8 @@ public class EnemyFightController : MonoBehaviour
             //击杀的敌方兵种
             GameData.ins.enemyKillIDs.Add(enemyID);
             GameData.ins.enemyKillLevels.Add(enemyLevel);
-            GameData.ins.enemyKillQuantitys.Add(tempQuantity);
-            GameData.ins.missionCount[5] += tempQuantity;
+            GameData.ins.enemyKillQuantitys.Add(startQuantity);
+            GameData.ins.missionCount[5] += startQuantity;
             GameData.ins.fileManager.SaveMissionCountFile(5);
         }
         else
@@ -239,6 +239,12 @@ public class EnemyFightController : MonoBehaviour
             {
                 Debug.Log("战斗结果出错");
                 safeCount = 0;
+                // Neither side can lose a troop any more: a draw, and the enemy group is killed.
+                GameData.ins.enemyKillIDs.Add(enemyID);
+                GameData.ins.enemyKillLevels.Add(enemyLevel);
+                GameData.ins.enemyKillQuantitys.Add(startQuantity);
+                GameData.ins.missionCount[5] += startQuantity;
+                GameData.ins.fileManager.SaveMissionCountFile(5);
                 return 0;
             }
             result = FightResult();

@@ -30,6 +30,11 @@ public class GameAwake : MonoBehaviour
 
     }
 
+    private void OnDestroy()
+    {
+        NoodlePermissionGranter.PermissionRequestCallback -= OnStoragePermissionGranted;
+    }
+
     private void Start()
     {
         Debug.Log("开始LoadScene");

@@ -85,6 +85,7 @@ public class GameData : MonoBehaviour
 
     //训练数量
     public int[] trainingQuantity;
+    private double[] trainProgress = new double[10];//训练中一个兵已完成的部分
 
     //引导判定
     public int guide;
@@ -113,8 +114,8 @@ public class GameData : MonoBehaviour
 
     private void Start()
     {
-        // closeTime "-1" marks a first run with no saved time. Otherwise the time spent offline is
-        // added to the shop timer.
+        // closeTime "-1" marks a first run with no saved time. Otherwise the first tick adds the
+        // time spent offline to the shop timer.
         if (closeTime != "-1")
         {
             System.DateTime close = System.Convert.ToDateTime(closeTime);
@@ -124,8 +125,6 @@ public class GameData : MonoBehaviour
             System.TimeSpan nowSpan = new System.TimeSpan(now.Ticks);
 
             passTime = (int)nowSpan.Subtract(closeSpan).TotalSeconds;
-
-            shopTime += passTime;
         }
         else
         {
@@ -234,9 +233,8 @@ public class GameData : MonoBehaviour
             }
 
 
-            // Per-second training, using the same seconds-per-unit rate. When trainConversion is
-            // above 1, the truncated step comes out to 0, so only units that finish outright
-            // count.
+            // Per-second training, using the same seconds-per-unit rate. trainProgress keeps the
+            // part of a unit trained so far, so at 2 s per unit one unit finishes every second tick.
             for(int i = 0; i < 10; i++)
             {
                 GameObject __tempGO = barrackControllers[i].transform.Find("TrainText").gameObject;
@@ -244,7 +242,10 @@ public class GameData : MonoBehaviour
 
                 if (trainingQuantity[i] != 0)
                 {
-                    if (trainingQuantity[i] <= 1d / barrackList[i].trainConversion)
+                    trainProgress[i] += 1d / barrackList[i].trainConversion;
+                    int step = (int)trainProgress[i];
+                    trainProgress[i] -= step;
+                    if (trainingQuantity[i] <= step)
                     {
                         barrackList[i].currentNumber += trainingQuantity[i];
                         missionCount[3] += trainingQuantity[i];
@@ -259,9 +260,9 @@ public class GameData : MonoBehaviour
                     }
                     else
                     {
-                        barrackList[i].currentNumber += (int)(1d / barrackList[i].trainConversion);
-                        missionCount[3] += (int)(1d / barrackList[i].trainConversion);
-                        trainingQuantity[i] -= (int)(1d / barrackList[i].trainConversion);
+                        barrackList[i].currentNumber += step;
+                        missionCount[3] += step;
+                        trainingQuantity[i] -= step;
                         fileManager.SaveTrainingFile(i);
 
                         isTrainingBarrack = barrackList[i];

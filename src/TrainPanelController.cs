@@ -84,9 +84,8 @@ public class TrainPanelController : MonoBehaviour
                 imageButtonMax.sprite = isShowing;
                 break;
         }
-        // Uses equality, so the barracks counts as full only when queued plus current exactly
-        // equal capacity. A total above capacity falls through to the checks below.
-        if(barrack.currentNumber+GameData.ins.trainingQuantity[barrack.id]==barrack.capacityData[barrack.maxNumber])
+        // The barracks counts as full when queued plus current reach or pass capacity.
+        if(barrack.currentNumber+GameData.ins.trainingQuantity[barrack.id]>=barrack.capacityData[barrack.maxNumber])
         {
             imageTrainButton.sprite = GameData.ins.grayButtonSprite;
             imageTrainButton.GetComponent<Button>().enabled = false;

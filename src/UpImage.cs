@@ -20,7 +20,7 @@ public class UpImage : MonoBehaviour
     IEnumerator Move()
     {
         // n counts frames since the last turn. Going up, it reaches 31 before isDown flips, which
-        // is 32 steps of 0.5 units. Going down, it runs until n falls below 0.
+        // is 32 steps of 0.5 units. Going down, it counts back to 0, which is 32 steps as well.
         n = 0;
         while (true)
         {
@@ -38,7 +38,7 @@ public class UpImage : MonoBehaviour
             else
             {
                 transform.position -= Vector3.up * 0.5f;
-                if (n >= 0)
+                if (n > 0)
                     n--;
                 else
                     isDown = false;

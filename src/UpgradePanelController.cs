@@ -161,6 +161,7 @@ public class UpgradePanelController : MonoBehaviour
         item2.ChangeItemValue();
         item3.ChangeItemValue();
         UpdateCapacityPanel();
+        UpdateAttackPanel();
         // Refreshes the matching barrack tile so it reflects the new level.
         GameData.ins.barrackControllers[barrack.id].UpdateUpgrade();
     }
@@ -248,6 +249,7 @@ public class UpgradePanelController : MonoBehaviour
         item5.ChangeItemValue();
         item6.ChangeItemValue();
         UpdateAttackPanel();
+        UpdateCapacityPanel();
         GameData.ins.barrackControllers[barrack.id].UpdateUpgrade();
     }
 

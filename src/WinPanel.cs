@@ -33,7 +33,7 @@ public class WinPanel : MonoBehaviour
         ItemController __tempItemController;
 
         // Gold always takes the first slot, so items[0] is always the gold entry.
-        __tempItemController = Instantiate(Resources.Load(itemPath), GroupTF).GetComponent<ItemController>();
+        __tempItemController = ((GameObject)Instantiate(Resources.Load(itemPath), GroupTF)).GetComponent<ItemController>();
         items.Add(__tempItemController);
 
 
@@ -91,7 +91,7 @@ public class WinPanel : MonoBehaviour
 
             if (__rand != 0)
             {
-                __tempItemController = Instantiate(Resources.Load(itemPath), GroupTF).GetComponent<ItemController>();
+                __tempItemController = ((GameObject)Instantiate(Resources.Load(itemPath), GroupTF)).GetComponent<ItemController>();
                 items.Add(__tempItemController);
 
                 if (__rand == 1)
@@ -120,8 +120,8 @@ public class WinPanel : MonoBehaviour
         }
         else
         {
-            ItemController __tempItemController1 = Instantiate(Resources.Load(itemPath), GroupTF).GetComponent<ItemController>();
-            ItemController __tempItemController2 = Instantiate(Resources.Load(itemPath), GroupTF).GetComponent<ItemController>();
+            ItemController __tempItemController1 = ((GameObject)Instantiate(Resources.Load(itemPath), GroupTF)).GetComponent<ItemController>();
+            ItemController __tempItemController2 = ((GameObject)Instantiate(Resources.Load(itemPath), GroupTF)).GetComponent<ItemController>();
 
             items.Add(__tempItemController1);
             items.Add(__tempItemController2);
@@ -139,7 +139,7 @@ public class WinPanel : MonoBehaviour
         // bookDropID of -1 means no book.
         if (GameData.ins.enemy[level - level % 5].bookDropID != -1) // 敌人掉落兵书
         {
-            ItemController __tempItemController3 = Instantiate(Resources.Load(itemPath), GroupTF).GetComponent<ItemController>();
+            ItemController __tempItemController3 = ((GameObject)Instantiate(Resources.Load(itemPath), GroupTF)).GetComponent<ItemController>();
             items.Add(__tempItemController3);
 
             // bookDropNumber is an inclusive [min, max] range. The +1 is there because the int
@@ -306,7 +306,7 @@ public class WinPanel : MonoBehaviour
 
             if (!__flag)
             {
-                ItemController __tempController = Instantiate(Resources.Load(itemPath), GroupTF).GetComponent<ItemController>();
+                ItemController __tempController = ((GameObject)Instantiate(Resources.Load(itemPath), GroupTF)).GetComponent<ItemController>();
                 items.Add(__tempController);
                 __tempController.ShowItem(__pieceID, __dropQuantity);
             }

@@ -146,7 +146,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, GameObject> loaded = new Dictionary<string, GameObject>();
 
         // The prefab registered by the host under that path; Instantiate builds it.
-        public static GameObject Load(string path)
+        public static Object Load(string path)
         {
             if (!loaded.TryGetValue(path, out GameObject prefab))
             {

@@ -57,6 +57,12 @@ public class JobTests : GameTest
         Run("click " + Barrack0 + "UpgradeButton", "click " + Upgrade + "CapacityButton", "click " + Barrack0 + "TrainButton", "click " + Train + "Button100", "click " + Train + "TrainButton", "wait 1");
         Assert.Matches("^训练中：00:0[89]$", TextOf(Barrack0 + "TrainText"));
         Assert.Equal(GameData.ins.missionCount[3], PlayerPrefs.GetInt("missionCount3", 0));
+        // at 2 seconds a troop, one troop is trained every second tick
+        GameData.ins.barrackList[1].trainConversion = 2;
+        GameData.ins.trainingQuantity[1] = 2;
+        Run("wait 4.1");
+        Assert.Equal(2, GameData.ins.barrackList[1].currentNumber);
+        Assert.Equal(0, GameData.ins.trainingQuantity[1]);
     }
 
     [Fact]
@@ -130,17 +136,23 @@ public class JobTests : GameTest
     {
         Preset("guide", 1);
         Preset("itemQuantity32", 5);
+        Preset("itemQuantity54", 250);
         Start();
         Run("click " + Barrack0 + "UpgradeButton");
         Assert.Equal("100<color=#FF0000>+100</color>", TextOf(Upgrade + "CapacityNumberText"));
+        // the capacity takes 200 of the 250 gold, so the attack upgrade's 100 are no longer there
         Run("click " + Upgrade + "CapacityButton", "click " + Upgrade + "AttackButton");
-        Assert.Equal(700, Quantity(Items.Gold));
+        Assert.Equal(50, Quantity(Items.Gold));
         Assert.Equal(100, Quantity(Items.Stone));
-        Assert.Equal(0, Quantity(Items.BuJia));
         Assert.Equal("甲兵：2级", TextOf(Barrack0 + "NameText"));
         Assert.Equal("0/200", TextOf(Barrack0 + "NumberText"));
         Assert.Equal("资源不足", TextOf(Upgrade + "CapacityButton/Text"));
         Assert.Equal("资源不足", TextOf(Upgrade + "AttackButton/Text"));
+        Preset("itemQuantity54", 1000);
+        Restart();
+        Run("click " + Barrack0 + "UpgradeButton", "click " + Upgrade + "AttackButton");
+        Assert.Equal(900, Quantity(Items.Gold));
+        Assert.Equal(0, Quantity(Items.BuJia));
         Restart();
         Assert.Equal(1, GameData.ins.barrackList[0].maxNumber);
         Assert.Equal(1, GameData.ins.barrackList[0].maxAttack);
