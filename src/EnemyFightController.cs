@@ -239,13 +239,10 @@ public class EnemyFightController : MonoBehaviour
             {
                 Debug.Log("战斗结果出错");
                 safeCount = 0;
-                // Neither side can lose a troop any more: a draw, and the enemy group is killed.
-                GameData.ins.enemyKillIDs.Add(enemyID);
-                GameData.ins.enemyKillLevels.Add(enemyLevel);
-                GameData.ins.enemyKillQuantitys.Add(startQuantity);
-                GameData.ins.missionCount[5] += startQuantity;
-                GameData.ins.fileManager.SaveMissionCountFile(5);
-                return 0;
+                // Neither side can lose a troop any more: at 0 against 0 the next call ends it as a
+                // draw and records the kill.
+                enemyQuantity = 0;
+                armyFightController.quantity = 0;
             }
             result = FightResult();
         }
