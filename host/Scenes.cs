@@ -367,7 +367,7 @@ public static class Scenes
 
         GameObject closePanel = Node("ClosePanel", root.transform, 0, 0, false);
         AddButton("YesButton", closePanel.transform, "确定", fc.CloseButton);
-        AddButton("NoButton", closePanel.transform, "取消", fc.ContiueGame, () => closePanel.SetActive(false));
+        AddButton("NoButton", closePanel.transform, "取消", fc.ContinueGame, () => closePanel.SetActive(false));
 
         GameObject winGO = Node("WinPanel", root.transform, 0, 0, false);
         WinPanel win = winGO.AddComponent<WinPanel>();

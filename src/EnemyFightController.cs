@@ -321,10 +321,10 @@ public class EnemyFightController : MonoBehaviour
     /// </summary>
     public void HideGO(Transform tf)
     {
-        Color HiedColor = new Color(0, 0, 0, 0);
-        tf.GetComponent<Image>().color = HiedColor;
-        tf.Find("QuantityText").GetComponent<Text>().color = HiedColor;
-        tf.Find("LevelText").GetComponent<Text>().color = HiedColor;
+        Color HiddenColor = new Color(0, 0, 0, 0);
+        tf.GetComponent<Image>().color = HiddenColor;
+        tf.Find("QuantityText").GetComponent<Text>().color = HiddenColor;
+        tf.Find("LevelText").GetComponent<Text>().color = HiddenColor;
     }
 
     public void ShowGO(Transform tf)

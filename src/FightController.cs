@@ -348,7 +348,7 @@ public class FightController : MonoBehaviour
     {
         isPause = true;
     }
-    public void ContiueGame()
+    public void ContinueGame()
     {
         isPause = false;
     }

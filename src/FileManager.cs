@@ -32,7 +32,7 @@ public class FileManager : MonoBehaviour
         {
             GameData.ins.guide = 1;
         }
-        GameData.ins.rewardSliverTime = PlayerPrefs.GetInt("rewardSliverTime", 10);
+        GameData.ins.rewardSilverTime = PlayerPrefs.GetInt("rewardSliverTime", 10);
         // GameData.ins and its arrays must already be filled before this runs, because each Init
         // writes into them by index.
         InitItemFile();
@@ -46,9 +46,9 @@ public class FileManager : MonoBehaviour
     }
 
     //保存免费抽奖次数
-    public void SaveRewardSliverTime()
+    public void SaveRewardSilverTime()
     {
-        PlayerPrefs.SetInt("rewardSliverTime", GameData.ins.rewardSliverTime);
+        PlayerPrefs.SetInt("rewardSliverTime", GameData.ins.rewardSilverTime);
     }
 
     //初始化关闭游戏时间

@@ -20,19 +20,19 @@ public class GameAwake : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            NoodlePermissionGranter.PermissionRequestCallback += OnStoragePermissionGranted;
+            NoodlePermissionGranter.PermissionRequestCallback += OnPhoneStatePermissionGranted;
             NoodlePermissionGranter.GrantPermission(NoodlePermissionGranter.NoodleAndroidPermission.READ_PHONE_STATE);
         }
     }
 
-    void OnStoragePermissionGranted(bool b)
+    void OnPhoneStatePermissionGranted(bool b)
     {
 
     }
 
     private void OnDestroy()
     {
-        NoodlePermissionGranter.PermissionRequestCallback -= OnStoragePermissionGranted;
+        NoodlePermissionGranter.PermissionRequestCallback -= OnPhoneStatePermissionGranted;
     }
 
     private void Start()

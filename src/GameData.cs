@@ -62,7 +62,7 @@ public class GameData : MonoBehaviour
 
     public GoldPlus goldPlus;
 
-    public int rewardSliverTime;
+    public int rewardSilverTime;
 
     private string time1;
     public string closeTime;
@@ -181,7 +181,7 @@ public class GameData : MonoBehaviour
 
         while (true)
         {
-            PassOndayCheck();
+            PassOneDayCheck();
 
             System.DateTime t0 = System.Convert.ToDateTime(closeTime);
             System.DateTime t1 = System.DateTime.Now;
@@ -271,24 +271,24 @@ public class GameData : MonoBehaviour
                     }
                     // Time remaining = units left × seconds per unit, shown as mm:ss. Example: 125
                     // s shows as 02:05.
-                    double __passTime = trainingQuantity[i] * barrackList[i].trainConversion;
+                    double __leftTime = trainingQuantity[i] * barrackList[i].trainConversion;
                     __tempGO.GetComponent<Text>().text = "训练中：";
-                    if ((int)__passTime / 60 < 10)
+                    if ((int)__leftTime / 60 < 10)
                     {
-                        __tempGO.GetComponent<Text>().text += "0" + (int)__passTime / 60 + ":";
+                        __tempGO.GetComponent<Text>().text += "0" + (int)__leftTime / 60 + ":";
                     }
                     else
                     {
-                        __tempGO.GetComponent<Text>().text += (int)__passTime / 60 + ":";
+                        __tempGO.GetComponent<Text>().text += (int)__leftTime / 60 + ":";
                     }
 
-                    if ((int)__passTime % 60 < 10)
+                    if ((int)__leftTime % 60 < 10)
                     {
-                        __tempGO.GetComponent<Text>().text += "0" + (int)__passTime % 60;
+                        __tempGO.GetComponent<Text>().text += "0" + (int)__leftTime % 60;
                     }
                     else
                     {
-                        __tempGO.GetComponent<Text>().text += (int)__passTime % 60;
+                        __tempGO.GetComponent<Text>().text += (int)__leftTime % 60;
                     }
                 }
                 else
@@ -318,7 +318,7 @@ public class GameData : MonoBehaviour
     /// Compares calendar dates (year, then month, then day) of closeTime and now. Because closeTime
     /// is rewritten every tick, the reset fires once, on the first tick after midnight.
     /// </summary>
-    public void PassOndayCheck()
+    public void PassOneDayCheck()
     {
         string closeDay = System.Convert.ToDateTime(closeTime).ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
         string nowDay = System.Convert.ToDateTime(System.DateTime.Now).ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
@@ -334,24 +334,24 @@ public class GameData : MonoBehaviour
         int nowDayMonth = int.Parse(nowDayArray[1]);
         int nowDayDay = int.Parse(nowDayArray[2]);
 
-        bool __passOnday = false;
+        bool __passOneDay = false;
 
         if(nowDayYear > closeDayYear)
         {
-            __passOnday = true;
+            __passOneDay = true;
         }
 
         if(nowDayYear == closeDayYear && nowDayMonth > closeDayMonth)
         {
-            __passOnday = true;
+            __passOneDay = true;
         }
 
         if(nowDayYear == closeDayYear && nowDayMonth == closeDayMonth && nowDayDay > closeDayDay)
         {
-            __passOnday = true;
+            __passOneDay = true;
         }
 
-        if(__passOnday)
+        if(__passOneDay)
         {
             ChangeOnDayPassEvent();
         }
@@ -360,10 +360,10 @@ public class GameData : MonoBehaviour
     public void ChangeOnDayPassEvent()
     {
         // Each new day gives 10 silver ads again.
-        rewardSliverTime = 10;
+        rewardSilverTime = 10;
 
 
-        fileManager.SaveRewardSliverTime();
+        fileManager.SaveRewardSilverTime();
 
         // Only missions 0 to 6 are cleared. Mission 7's state is left untouched, so its chain
         // across levels stays where it was.

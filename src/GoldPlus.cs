@@ -16,9 +16,9 @@ public class GoldPlus : MonoBehaviour
     {
         UpdateButton();
 
-        if (GameData.ins.rewardSliverTime != 0)
+        if (GameData.ins.rewardSilverTime != 0)
         {
-            tenTimeText.text = "银币[今日还可看" + GameData.ins.rewardSliverTime.ToString() + "次]";
+            tenTimeText.text = "银币[今日还可看" + GameData.ins.rewardSilverTime.ToString() + "次]";
             plusSilverImage.sprite = GameData.ins.greenButtonSprite;
             plusSilverImage.GetComponent<Button>().enabled = true;
         }
@@ -97,10 +97,10 @@ public class GoldPlus : MonoBehaviour
     /// </summary>
     private void UpdateText()
     {
-        GameData.ins.rewardSliverTime--;
-        if (GameData.ins.rewardSliverTime != 0)
+        GameData.ins.rewardSilverTime--;
+        if (GameData.ins.rewardSilverTime != 0)
         {
-            tenTimeText.text = "银币[今日还可看" + GameData.ins.rewardSliverTime.ToString() + "次]";
+            tenTimeText.text = "银币[今日还可看" + GameData.ins.rewardSilverTime.ToString() + "次]";
             plusSilverImage.sprite = GameData.ins.greenButtonSprite;
             plusSilverImage.GetComponent<Button>().enabled = true;
         }
@@ -110,7 +110,7 @@ public class GoldPlus : MonoBehaviour
             plusSilverImage.sprite = GameData.ins.grayButtonSprite;
             plusSilverImage.GetComponent<Button>().enabled = false;
         }
-        GameData.ins.fileManager.SaveRewardSliverTime();
+        GameData.ins.fileManager.SaveRewardSilverTime();
     }
 
     private void SilverPlus()

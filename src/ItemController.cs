@@ -23,7 +23,7 @@ public class ItemController : MonoBehaviour
     //售卖的数量
     public int sellNumber;
     //要支付的价格
-    private int prince;
+    private int price;
     //显示的面板
     private Transform itemShowPanelTransform;
 
@@ -135,11 +135,11 @@ public class ItemController : MonoBehaviour
             button.GetComponent<Button>().onClick.AddListener(() => { BuyItem(shopID); });
             // This is the total cost of the bundle, for example a unit price of 30 with sellNumber
             // 4 gives 120. BuyItem later charges this stored value.
-            prince = item.price * sellNumber;
-            base.transform.parent.Find("Button/Text").GetComponent<Text>().text = prince.ToString() + "两";
+            price = item.price * sellNumber;
+            base.transform.parent.Find("Button/Text").GetComponent<Text>().text = price.ToString() + "两";
             // Item 54 is the currency paid here. The button is only enabled when its quantity
             // covers the total.
-            if (GameData.ins.itemList[54].quantity >= prince)
+            if (GameData.ins.itemList[54].quantity >= price)
             {
                 button.GetComponent<Image>().sprite = GameData.ins.greenButtonSprite;
                 button.GetComponent<Button>().enabled = true;
@@ -161,7 +161,7 @@ public class ItemController : MonoBehaviour
         int q = sellNumber;
         GameData.ins.itemList[i].quantity += q;
         GameData.ins.fileManager.ChangeItemFile(i);
-        GameData.ins.itemList[54].quantity -= prince;
+        GameData.ins.itemList[54].quantity -= price;
         GameData.ins.fileManager.ChangeItemFile(54);
         GameData.ins.bgController.UpdateGoldNumber();
         GameData.ins.shopController.InitTimeText();

@@ -40,8 +40,8 @@ public class KnapsackController : MonoBehaviour
         {
             if (items[i].quantity != 0)
             {
-                GameObject shopItem = (GameObject)Instantiate(Resources.Load("Prefabs/KnapsackItem"), groupTF);
-                shopItem.GetComponentInChildren<ItemController>().ShowItemQuantity(i);
+                GameObject knapsackItem = (GameObject)Instantiate(Resources.Load("Prefabs/KnapsackItem"), groupTF);
+                knapsackItem.GetComponentInChildren<ItemController>().ShowItemQuantity(i);
                 count++;
                 // After the first 25 items, every fifth item starts a new row (the 26th, the 31st,
                 // and so on), which adds 125 pixels of height.

@@ -7,7 +7,7 @@ public class KnapsackScrollRectController : MonoBehaviour, IBeginDragHandler, IE
     private ScrollRect scrollrect;
     public float[] pageArray;
     private float targetVerticalPosition;
-    private bool isDraging;
+    private bool isDragging;
     private bool onEnable;
     public float smoothing = 4f;
 
@@ -26,7 +26,7 @@ public class KnapsackScrollRectController : MonoBehaviour, IBeginDragHandler, IE
 
     void Update()
     {
-        if (!isDraging)
+        if (!isDragging)
         {
             if (onEnable)
             {
@@ -44,7 +44,7 @@ public class KnapsackScrollRectController : MonoBehaviour, IBeginDragHandler, IE
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        isDraging = true;
+        isDragging = true;
     }
 
     public void OnEndDrag(PointerEventData eventData)
@@ -53,7 +53,7 @@ public class KnapsackScrollRectController : MonoBehaviour, IBeginDragHandler, IE
         {
             onEnable = false;
         }
-        isDraging = false;
+        isDragging = false;
         float posY = scrollrect.verticalNormalizedPosition;
         // This finds the pageArray entry closest to the release position. pageArray must hold at
         // least one value.
