@@ -23,7 +23,7 @@ public class ArmyIconController : MonoBehaviour, IPointerDownHandler
     {
         armyNumber = GameData.ins.barrackList[id].currentNumber;
         text = transform.Find("QuantityImage/QuantityText").GetComponent<Text>();
-        buttonImage = transform.Find("QuantityImage").GetComponent<Image>(); ;
+        buttonImage = transform.Find("QuantityImage").GetComponent<Image>();
         iconImage = GetComponent<Image>();
         text.text = armyNumber.ToString();
         StartCoroutine("UpdateText");

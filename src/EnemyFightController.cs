@@ -151,8 +151,7 @@ public class EnemyFightController : MonoBehaviour
         }
         //对战结果，1进攻方胜利，0为平局，-1防守方胜利
         startQuantity = enemyQuantity;
-        int FightRes = FightResult();
-        StartCoroutine(Fight(FightRes));
+        StartCoroutine(Fight(FightResult()));
     }
 
     /// <summary>

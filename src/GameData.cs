@@ -321,7 +321,7 @@ public class GameData : MonoBehaviour
     public void PassOneDayCheck()
     {
         string closeDay = System.Convert.ToDateTime(closeTime).ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
-        string nowDay = System.Convert.ToDateTime(System.DateTime.Now).ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
+        string nowDay = System.DateTime.Now.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
 
         string[] closeDayArray = closeDay.Split('/');
         string[] nowDayArray = nowDay.Split('/');

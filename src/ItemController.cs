@@ -122,13 +122,13 @@ public class ItemController : MonoBehaviour
         itemImage.sprite = itemSprite;
         if (isSell == 1)
         {
-            base.transform.parent.Find("Button").GetComponent<Image>().sprite = GameData.ins.grayButtonSprite;
-            base.transform.parent.Find("Button").GetComponent<Button>().enabled = false;
-            base.transform.parent.Find("Button/Text").GetComponent<Text>().text = "售罄";
+            transform.parent.Find("Button").GetComponent<Image>().sprite = GameData.ins.grayButtonSprite;
+            transform.parent.Find("Button").GetComponent<Button>().enabled = false;
+            transform.parent.Find("Button/Text").GetComponent<Text>().text = "售罄";
         }
         else
         {
-            Transform button = base.transform.parent.Find("Button");
+            Transform button = transform.parent.Find("Button");
             // Prefab buttons are rebuilt on every display, so old listeners are cleared first.
             // Otherwise one click would buy several times.
             button.GetComponent<Button>().onClick.RemoveAllListeners();
@@ -136,7 +136,7 @@ public class ItemController : MonoBehaviour
             // This is the total cost of the bundle, for example a unit price of 30 with sellNumber
             // 4 gives 120. BuyItem later charges this stored value.
             price = item.price * sellNumber;
-            base.transform.parent.Find("Button/Text").GetComponent<Text>().text = price.ToString() + "两";
+            transform.parent.Find("Button/Text").GetComponent<Text>().text = price.ToString() + "两";
             // Item 54 is the currency paid here. The button is only enabled when its quantity
             // covers the total.
             if (GameData.ins.itemList[54].quantity >= price)
@@ -158,8 +158,7 @@ public class ItemController : MonoBehaviour
         // Each change is saved right after the in-memory edit, so the saved item count, currency
         // and sold flag stay in step with memory.
         int i = item.id;
-        int q = sellNumber;
-        GameData.ins.itemList[i].quantity += q;
+        GameData.ins.itemList[i].quantity += sellNumber;
         GameData.ins.fileManager.ChangeItemFile(i);
         GameData.ins.itemList[54].quantity -= price;
         GameData.ins.fileManager.ChangeItemFile(54);
@@ -168,9 +167,9 @@ public class ItemController : MonoBehaviour
         GameData.ins.shopIsSells[shopID] = 1;
         GameData.ins.fileManager.SaveShopIsSellFile(shopID);
 
-        base.transform.parent.Find("Button").GetComponent<Image>().sprite = GameData.ins.grayButtonSprite;
-        base.transform.parent.Find("Button").GetComponent<Button>().enabled = false;
-        base.transform.parent.Find("Button/Text").GetComponent<Text>().text = "售罄";
+        transform.parent.Find("Button").GetComponent<Image>().sprite = GameData.ins.grayButtonSprite;
+        transform.parent.Find("Button").GetComponent<Button>().enabled = false;
+        transform.parent.Find("Button/Text").GetComponent<Text>().text = "售罄";
 
         // Every purchase counts toward mission 1. At 5 purchases its state moves from 0 to 1, but
         // only if it was still 0.

@@ -204,7 +204,7 @@ public class UpgradePanelController : MonoBehaviour
                 else
                 {
                     flag1 = item4.ShowItemIsEnough(barrack.expend1[barrack.maxAttack], barrack.expend1Number[barrack.maxAttack]);
-                    flag2 = item5.ShowItemIsEnough(barrack.expend2[barrack.maxAttack], barrack.expend2Number[barrack.maxAttack]); ;
+                    flag2 = item5.ShowItemIsEnough(barrack.expend2[barrack.maxAttack], barrack.expend2Number[barrack.maxAttack]);
                     flag3 = item6.ShowItemIsEnough(-1, 0);
                 }
             }
