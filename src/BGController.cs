@@ -62,8 +62,8 @@ public class BGController : MonoBehaviour
     public void UpdateGoldNumber()
     {
         // Item list entries 54 and 55 are shown as the gold and silver counters.
-        goldText.text = GameData.ins.itemList[54].quantity.ToString();
-        silverText.text = GameData.ins.itemList[55].quantity.ToString();
+        goldText.text = GameData.ins.itemList[(int)GameData.ItemEnum.Gold].quantity.ToString();
+        silverText.text = GameData.ins.itemList[(int)GameData.ItemEnum.Silver].quantity.ToString();
     }
 
     /// <summary>

@@ -66,7 +66,7 @@ public class BarrackController : MonoBehaviour
     //物品49-53变化后同步兵营数量
     public void UpdateCurrentNumber()
     {
-        barrack.currentNumber = GameData.ins.itemList[id + 49].quantity;
+        barrack.currentNumber = GameData.ins.itemList[id + (int)GameData.ItemEnum.Armour].quantity;
         GameData.ins.fileManager.ChangeTrainFile(id);
         UpdateUpgrade();
     }
@@ -82,8 +82,8 @@ public class BarrackController : MonoBehaviour
     {
         if (id < 5)
         {
-            GameData.ins.itemList[id + 49].quantity = barrack.currentNumber;
-            GameData.ins.fileManager.ChangeItemFile(id + 49);
+            GameData.ins.itemList[id + (int)GameData.ItemEnum.Armour].quantity = barrack.currentNumber;
+            GameData.ins.fileManager.ChangeItemFile(id + (int)GameData.ItemEnum.Armour);
         }
     }
 }

@@ -179,8 +179,8 @@ public class FileManager : MonoBehaviour
         int n = (int)prince.currentNumber;
         // The prince count is kept in two places: item 48's quantity and princeCurrentNumber. Both
         // are written here.
-        GameData.ins.itemList[48].quantity = n;
-        ChangeItemFile(48);
+        GameData.ins.itemList[(int)GameData.ItemEnum.Prince].quantity = n;
+        ChangeItemFile((int)GameData.ItemEnum.Prince);
         PlayerPrefs.SetInt("princeCurrentNumber", n);
         PlayerPrefs.SetInt("itemQuantity48", n);
     }

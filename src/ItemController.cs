@@ -139,7 +139,7 @@ public class ItemController : MonoBehaviour
             transform.parent.Find("Button/Text").GetComponent<Text>().text = price.ToString() + "两";
             // Item 54 is the currency paid here. The button is only enabled when its quantity
             // covers the total.
-            if (GameData.ins.itemList[54].quantity >= price)
+            if (GameData.ins.itemList[(int)GameData.ItemEnum.Gold].quantity >= price)
             {
                 button.GetComponent<Image>().sprite = GameData.ins.greenButtonSprite;
                 button.GetComponent<Button>().enabled = true;
@@ -160,8 +160,8 @@ public class ItemController : MonoBehaviour
         int i = item.id;
         GameData.ins.itemList[i].quantity += sellNumber;
         GameData.ins.fileManager.ChangeItemFile(i);
-        GameData.ins.itemList[54].quantity -= price;
-        GameData.ins.fileManager.ChangeItemFile(54);
+        GameData.ins.itemList[(int)GameData.ItemEnum.Gold].quantity -= price;
+        GameData.ins.fileManager.ChangeItemFile((int)GameData.ItemEnum.Gold);
         GameData.ins.bgController.UpdateGoldNumber();
         GameData.ins.shopController.InitTimeText();
         GameData.ins.shopIsSells[shopID] = 1;
@@ -189,20 +189,20 @@ public class ItemController : MonoBehaviour
         // The amount comes from the displayed text, so itemText must hold a plain integer. Hidden
         // items are skipped at the top, and they carry "0" anyway.
         GameData.ins.itemList[item.id].quantity -= int.Parse(itemText.text);
-        if (item.id == 54)
+        if (item.id == (int)GameData.ItemEnum.Gold)
         {
             GameData.ins.bgController.UpdateGoldNumber();
         }
-        if (item.id == 48)
+        if (item.id == (int)GameData.ItemEnum.Prince)
         {
             // Item 48 is mirrored in prince.currentNumber, so both are changed together.
             GameData.ins.prince.currentNumber -= int.Parse(itemText.text);
             GameData.ins.princeController.UpdatePrincePanel();
         }
-        if (item.id > 48 && item.id <= 53)
+        if (item.id > (int)GameData.ItemEnum.Prince && item.id <= (int)GameData.ItemEnum.Crazy)
         {
             // Ids 49 to 53 map to barrackControllers 0 to 4.
-            GameData.ins.barrackControllers[item.id - 49].UpdateCurrentNumber();
+            GameData.ins.barrackControllers[item.id - (int)GameData.ItemEnum.Armour].UpdateCurrentNumber();
         }
         GameData.ins.fileManager.ChangeItemFile(item.id);
     }
@@ -215,18 +215,18 @@ public class ItemController : MonoBehaviour
         // This is the mirror of ChangeItemValue: it adds the shown amount instead of subtracting
         // it.
         GameData.ins.itemList[item.id].quantity += int.Parse(itemText.text);
-        if (item.id == 54)
+        if (item.id == (int)GameData.ItemEnum.Gold)
         {
             GameData.ins.bgController.UpdateGoldNumber();
         }
-        if (item.id == 48)
+        if (item.id == (int)GameData.ItemEnum.Prince)
         {
             GameData.ins.prince.currentNumber += int.Parse(itemText.text);
             GameData.ins.princeController.UpdatePrincePanel();
         }
-        if (item.id > 48 && item.id <= 53)
+        if (item.id > (int)GameData.ItemEnum.Prince && item.id <= (int)GameData.ItemEnum.Crazy)
         {
-            GameData.ins.barrackControllers[item.id - 49].UpdateCurrentNumber();
+            GameData.ins.barrackControllers[item.id - (int)GameData.ItemEnum.Armour].UpdateCurrentNumber();
         }
         GameData.ins.fileManager.ChangeItemFile(item.id);
     }
@@ -247,7 +247,7 @@ public class ItemController : MonoBehaviour
         itemShowPanelTransform.SetAsLastSibling();
         itemShowPanelTransform.Find("Panel/ItemImage").GetComponent<Image>().sprite = itemSprite;
         itemShowPanelTransform.Find("Panel/ItemImage/Text").GetComponent<Text>().text = item.name;
-        if (item.id == 48)
+        if (item.id == (int)GameData.ItemEnum.Prince)
         {
             itemShowPanelTransform.Find("Panel/DragTitleText").GetComponent<Text>().text = "茫茫人海中的众多王子之一";
         }

@@ -104,7 +104,7 @@ public class TrainPanelController : MonoBehaviour
         if (isButtonTrainShowing == 0)
         {
             //求资源min
-            if (barrack.trainExpend == 48)
+            if (barrack.trainExpend == (int)GameData.ItemEnum.Prince)
             {
                 // Trainee count 48 draws from the prince pool, which can change while the panel is
                 // open, so a poll is started once. isStart stops a second coroutine from being
@@ -120,7 +120,7 @@ public class TrainPanelController : MonoBehaviour
             {
                 // Any other trainExpend is read as a barrack id offset by 49. For example, 50
                 // reads barrackList[1].currentNumber.
-                princeNumber = GameData.ins.barrackList[barrack.trainExpend - 49].currentNumber;
+                princeNumber = GameData.ins.barrackList[barrack.trainExpend - (int)GameData.ItemEnum.Armour].currentNumber;
             }
             trainNumber = princeNumber;
             // -1 means no second material, so it does not limit the batch.

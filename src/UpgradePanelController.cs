@@ -74,22 +74,22 @@ public class UpgradePanelController : MonoBehaviour
                 //item1-木头
                 if (barrack.stoneCapacityUpNeed[barrack.maxNumber] == 0)
                 {
-                    flag1 = item1.ShowItemIsEnough(47, barrack.woodCapacityUpNeed[barrack.maxNumber]);
+                    flag1 = item1.ShowItemIsEnough((int)GameData.ItemEnum.Wood, barrack.woodCapacityUpNeed[barrack.maxNumber]);
                     flag2 = item2.ShowItemIsEnough(-1, 0);
                     flag3 = item3.ShowItemIsEnough(-1, 0);
                 }
                 //item1-石头
                 else if (barrack.woodCapacityUpNeed[barrack.maxNumber] == 0)
                 {
-                    flag1 = item1.ShowItemIsEnough(46, barrack.stoneCapacityUpNeed[barrack.maxNumber]);
+                    flag1 = item1.ShowItemIsEnough((int)GameData.ItemEnum.Stone, barrack.stoneCapacityUpNeed[barrack.maxNumber]);
                     flag2 = item2.ShowItemIsEnough(-1, 0);
                     flag3 = item3.ShowItemIsEnough(-1, 0);
                 }
                 //item1-石头  item2-木头
                 else
                 {
-                    flag1 = item1.ShowItemIsEnough(46, barrack.stoneCapacityUpNeed[barrack.maxNumber]);
-                    flag2 = item2.ShowItemIsEnough(47, barrack.woodCapacityUpNeed[barrack.maxNumber]);
+                    flag1 = item1.ShowItemIsEnough((int)GameData.ItemEnum.Stone, barrack.stoneCapacityUpNeed[barrack.maxNumber]);
+                    flag2 = item2.ShowItemIsEnough((int)GameData.ItemEnum.Wood, barrack.woodCapacityUpNeed[barrack.maxNumber]);
                     flag3 = item3.ShowItemIsEnough(-1, 0);
                 }
             }
@@ -97,7 +97,7 @@ public class UpgradePanelController : MonoBehaviour
             else
             {
                 //item1-金币
-                flag1 = item1.ShowItemIsEnough(54, barrack.goldCapacityUpNeed[barrack.maxNumber]);
+                flag1 = item1.ShowItemIsEnough((int)GameData.ItemEnum.Gold, barrack.goldCapacityUpNeed[barrack.maxNumber]);
 
                 //item2-石头或者木头
                 if (barrack.stoneCapacityUpNeed[barrack.maxNumber] == 0)
@@ -109,7 +109,7 @@ public class UpgradePanelController : MonoBehaviour
                     }
                     else
                     {
-                        flag2 = item2.ShowItemIsEnough(47, barrack.woodCapacityUpNeed[barrack.maxNumber]);
+                        flag2 = item2.ShowItemIsEnough((int)GameData.ItemEnum.Wood, barrack.woodCapacityUpNeed[barrack.maxNumber]);
                     }
 
                     flag3 = item3.ShowItemIsEnough(-1, 0);
@@ -117,14 +117,14 @@ public class UpgradePanelController : MonoBehaviour
                 //item2-石头  item3-木头
                 else
                 {
-                    flag2 = item2.ShowItemIsEnough(46, barrack.stoneCapacityUpNeed[barrack.maxNumber]);
+                    flag2 = item2.ShowItemIsEnough((int)GameData.ItemEnum.Stone, barrack.stoneCapacityUpNeed[barrack.maxNumber]);
                     if (barrack.woodCapacityUpNeed[barrack.maxNumber] == 0)
                     {
                         flag3 = item3.ShowItemIsEnough(-1, 0);
                     }
                     else
                     {
-                        flag3 = item3.ShowItemIsEnough(47, barrack.woodCapacityUpNeed[barrack.maxNumber]);
+                        flag3 = item3.ShowItemIsEnough((int)GameData.ItemEnum.Wood, barrack.woodCapacityUpNeed[barrack.maxNumber]);
                     }
                 }
             }
@@ -211,7 +211,7 @@ public class UpgradePanelController : MonoBehaviour
             else
             {
                 //item1-金币
-                flag1 = item4.ShowItemIsEnough(54, barrack.goldAttackUpNeed[barrack.maxAttack]);
+                flag1 = item4.ShowItemIsEnough((int)GameData.ItemEnum.Gold, barrack.goldAttackUpNeed[barrack.maxAttack]);
 
                 //item2-expend1
                 flag2 = item5.ShowItemIsEnough(barrack.expend1[barrack.maxAttack], barrack.expend1Number[barrack.maxAttack]);

@@ -160,9 +160,8 @@ public class WinPanel : MonoBehaviour
 
             int __lv = GameData.ins.enemyKillLevels[i];
             int __quantity = GameData.ins.enemyKillQuantitys[i];
-            // The default value 54 is ItemEnum.Gold in the declared enum order. It is kept for an
-            // unknown enemy ID or a level above 8.
-            int __pieceID = 54;
+            // The default, gold, is kept for an unknown enemy ID or a level above 8.
+            int __pieceID = (int)GameData.ItemEnum.Gold;
 
 
             // The enemy ID picks the gear line. Levels pair up into tiers: 0-1, 2-3, 4-5, and 6-8
