@@ -216,8 +216,8 @@ public static class Scenes
         AddButton("TestButton", goldPlus.transform, "+100", goldPlus.PlusTestButton);
         AddButton("CloseButton", goldPlus.transform, "关闭", () => goldPlusGO.SetActive(false));
 
-        adv.fileImageGO = AddImage("AdvFailImage", c, "advFailed").gameObject;
-        adv.fileImageGO.SetActive(false);
+        adv.failImageGO = AddImage("AdvFailImage", c, "advFailed").gameObject;
+        adv.failImageGO.SetActive(false);
 
         guide = BuildGuide(c, barracks[0], trainPanel, bg, levels);
 

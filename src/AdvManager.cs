@@ -16,7 +16,7 @@ public class AdvManager : MonoBehaviour
         train
     }
     public AdvType type;
-    public GameObject fileImageGO;
+    public GameObject failImageGO;
 
     void Awake()
     {
@@ -33,10 +33,10 @@ public class AdvManager : MonoBehaviour
         PolyBaseApi.initPolyAdSDK(2);
         // One callback serves every rewarded video. What it grants depends on the type recorded
         // when the ad was shown.
-        UPSDK.UPRewardDidGivenCallback += this.ForRewardLoadSuccess;
+        UPSDK.UPRewardDidGivenCallback += ForRewardDidGiven;
     }
 
-    private void ForRewardLoadSuccess(string placeId, string msg)
+    private void ForRewardDidGiven(string placeId, string msg)
     {
         // Only the "REWARD_VIDEO" placement is handled. Rewards for other placement ids are
         // ignored.
@@ -134,10 +134,10 @@ public class AdvManager : MonoBehaviour
     //广告准备失败提示
     IEnumerator ShowFailedMessage()
     {
-        fileImageGO.transform.SetAsLastSibling();
-        fileImageGO.SetActive(true);
+        failImageGO.transform.SetAsLastSibling();
+        failImageGO.SetActive(true);
         // This is scaled time, so a zero timeScale would keep the image up indefinitely.
         yield return new WaitForSeconds(1);
-        fileImageGO.SetActive(false);
+        failImageGO.SetActive(false);
     }
 }

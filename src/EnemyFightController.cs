@@ -88,7 +88,7 @@ public class EnemyFightController : MonoBehaviour
         }
         else//移动
         {
-            // Cells must be named lane, separator and cell digit, such as "1_6", since the next
+            // Cells must be named lane, separator and cell digit, such as "1-6", since the next
             // cell is found by rebuilding that name.
             transform.SetParent(GameObject.Find(parentName.Substring(0, 2) + (li - 1)).transform);
             // A troop two cells ahead will be met after the next step, so a delayed fight is

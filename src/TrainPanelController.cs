@@ -55,7 +55,7 @@ public class TrainPanelController : MonoBehaviour
     /// </summary>
     public void UpdateTrainPanel()
     {
-        //按钮选择elight
+        //按钮选择高亮
         switch (isButtonTrainShowing)
         {
             // Case 0 stands for "max", not a batch of zero.
