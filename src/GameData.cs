@@ -237,8 +237,8 @@ public class GameData : MonoBehaviour
             // part of a unit trained so far, so at 2 s per unit one unit finishes every second tick.
             for(int i = 0; i < 10; i++)
             {
-                GameObject __tempGO = barrackControllers[i].transform.Find("TrainText").gameObject;
-                __tempGO.SetActive(true);
+                GameObject __trainTextGO = barrackControllers[i].transform.Find("TrainText").gameObject;
+                __trainTextGO.SetActive(true);
 
                 if (trainingQuantity[i] != 0)
                 {
@@ -256,7 +256,7 @@ public class GameData : MonoBehaviour
                         barrackControllers[barrackList[i].id].UpdateTrainCurrentNumber();
                         barrackControllers[barrackList[i].id].UpdateUpgrade();
 
-                        __tempGO.SetActive(false);
+                        __trainTextGO.SetActive(false);
                     }
                     else
                     {
@@ -272,28 +272,28 @@ public class GameData : MonoBehaviour
                     // Time remaining = units left × seconds per unit, shown as mm:ss. Example: 125
                     // s shows as 02:05.
                     double __leftTime = trainingQuantity[i] * barrackList[i].trainConversion;
-                    __tempGO.GetComponent<Text>().text = "训练中：";
+                    __trainTextGO.GetComponent<Text>().text = "训练中：";
                     if ((int)__leftTime / 60 < 10)
                     {
-                        __tempGO.GetComponent<Text>().text += "0" + (int)__leftTime / 60 + ":";
+                        __trainTextGO.GetComponent<Text>().text += "0" + (int)__leftTime / 60 + ":";
                     }
                     else
                     {
-                        __tempGO.GetComponent<Text>().text += (int)__leftTime / 60 + ":";
+                        __trainTextGO.GetComponent<Text>().text += (int)__leftTime / 60 + ":";
                     }
 
                     if ((int)__leftTime % 60 < 10)
                     {
-                        __tempGO.GetComponent<Text>().text += "0" + (int)__leftTime % 60;
+                        __trainTextGO.GetComponent<Text>().text += "0" + (int)__leftTime % 60;
                     }
                     else
                     {
-                        __tempGO.GetComponent<Text>().text += (int)__leftTime % 60;
+                        __trainTextGO.GetComponent<Text>().text += (int)__leftTime % 60;
                     }
                 }
                 else
                 {
-                    __tempGO.SetActive(false);
+                    __trainTextGO.SetActive(false);
                 }
             }
 
